@@ -16,7 +16,7 @@ namespace SMS_Application
     /// <summary>
     /// Interaction logic for NewMessage.xaml
     /// </summary>         
-    public class NewMessage : Window, System.Windows.Markup.IComponentConnector
+    public partial class NewMessage : Window, System.Windows.Markup.IComponentConnector
     {
         public static RoutedUICommand HelpCommand = new RoutedUICommand
         (
@@ -34,23 +34,6 @@ namespace SMS_Application
         Array m_pPhoneBookArray;
         PhoneBookInfoCollection _ListData = new PhoneBookInfoCollection();
         PerformSystemChecks m_oPerformCheck = new PerformSystemChecks();
-        internal NewMessage Window;
-        internal Grid LayoutRoot;
-        internal Rectangle rectOutline;
-        internal Rectangle rectOutline_Focus;
-        internal TextBlock tbNewMessage;
-        internal Button WindowClose;
-        internal Label tbSendToLabel;
-        internal ComboBox ContactComboList;
-        internal TextBlock tbDestination;
-        internal Label btnPhonebook;
-        internal TextBox tbReplyText;
-        internal TextBox WriteMsg;
-        internal Label lbCharRemaining;
-        internal Label lbChar;
-        internal Button btnSend;
-        internal Button btnCancel;
-        private bool _contentLoaded;
         private int m_phNumCount = 20;
         private SMS m_ObjComSMS = new AcSmsCOMLib.SMS();
         private string m_szPhnumb = "";
@@ -662,124 +645,5 @@ namespace SMS_Application
             return true;
         }
 
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/SMS_Application;component/newmessage.xaml", System.UriKind.Relative);
-
-            Application.LoadComponent(this, resourceLocater);
-        }
-
-        /// <summary>
-        /// Connect
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "3.0.0.0")]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.Window = ((NewMessage)(target));
-
-                    this.Window.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.Window_MouseLeftButtonDown);
-
-                    this.Window.Loaded += new System.Windows.RoutedEventHandler(this.window_Loaded);
-
-                    this.Window.Activated += new System.EventHandler(this.Window_Activated);
-
-                    this.Window.Deactivated += new System.EventHandler(this.Window_Deactivated);
-
-                    return;
-
-                case 2:
-                    this.LayoutRoot = ((System.Windows.Controls.Grid)(target));
-                    return;
-
-                case 3:
-                    this.rectOutline = ((System.Windows.Shapes.Rectangle)(target));
-                    return;
-
-                case 4:
-                    this.rectOutline_Focus = ((System.Windows.Shapes.Rectangle)(target));
-                    return;
-
-                case 5:
-                    this.tbNewMessage = ((System.Windows.Controls.TextBlock)(target));
-                    return;
-
-                case 6:
-                    this.WindowClose = ((System.Windows.Controls.Button)(target));
-                    this.WindowClose.Click += new System.Windows.RoutedEventHandler(this.WindowClose_Click);
-                    return;
-
-                case 7:
-                    this.tbSendToLabel = ((System.Windows.Controls.Label)(target));
-                    return;
-
-                case 8:
-                    this.ContactComboList = ((System.Windows.Controls.ComboBox)(target));
-                    return;
-
-                case 9:
-                    this.tbDestination = ((System.Windows.Controls.TextBlock)(target));
-                    return;
-
-                case 10:
-                    this.btnPhonebook = ((System.Windows.Controls.Label)(target));
-                    return;
-
-                case 11:
-                    System.Windows.Documents.Hyperlink hyp = ((System.Windows.Documents.Hyperlink)(target));
-                    hyp.Click += new RoutedEventHandler(this.btnPhonebook_Click);
-                    return;
-
-                case 12:
-                    this.tbReplyText = ((System.Windows.Controls.TextBox)(target));
-                    return;
-
-                case 13:
-                    this.WriteMsg = ((System.Windows.Controls.TextBox)(target));
-                    this.WriteMsg.KeyDown += new System.Windows.Input.KeyEventHandler(this.WriteMsg_KeyDown);
-                    this.WriteMsg.TextChanged += new System.Windows.Controls.TextChangedEventHandler(this.WriteMsg_TextChanged);
-                    this.WriteMsg.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.WriteMsg_PreviewKeyDown);
-                    this.WriteMsg.Loaded += new System.Windows.RoutedEventHandler(this.WriteMsg_Loaded);
-                    this.WriteMsg.SelectionChanged+=new RoutedEventHandler(WriteMsg_SelectionChanged);
-
-                    return;
-
-                case 14:
-                    this.lbCharRemaining = ((System.Windows.Controls.Label)(target));
-                    return;
-
-                case 15:
-                    this.lbChar = ((System.Windows.Controls.Label)(target));
-                    return;
-
-                case 16:
-                    this.btnSend = ((System.Windows.Controls.Button)(target));
-                    this.btnSend.Click += new System.Windows.RoutedEventHandler(this.Send_Click);
-                    return;
-
-                case 17:
-                    this.btnCancel = ((System.Windows.Controls.Button)(target));
-                    this.btnCancel.Click += new System.Windows.RoutedEventHandler(this.Window_CancelBtnClick);
-                    return;
-
-                default:
-                    this._contentLoaded = true;
-                    return;
-            }
-        }
     }
 }

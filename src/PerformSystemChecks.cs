@@ -210,7 +210,7 @@ namespace SMS_Application
                 // the check; any other cause falls through to true.
                 if (oRadioOffCause == RADIOOFF_CAUSE.ACSMS_RADIOOFF_HW_SWITCH)
                 {
-                    HardwareSwitchDisabled oHWRSwitch = new HardwareSwitchDisabled();
+                    RadioOffbyHW oHWRSwitch = new RadioOffbyHW();
                     oHWRSwitch.Cursor = System.Windows.Input.Cursors.Arrow;
                     // The window's Tag holds a reference to itself only while the dialog is open
                     // and is cleared after it closes.
@@ -224,7 +224,7 @@ namespace SMS_Application
                 else
                     if (oRadioOffCause == RADIOOFF_CAUSE.ACSMS_RADIOOFF_BIOS)
                     {
-                        HardwareSwitchDisabled oHWRSwitch = new HardwareSwitchDisabled();
+                        RadioOffbyHW oHWRSwitch = new RadioOffbyHW();
                         oHWRSwitch.Cursor = System.Windows.Input.Cursors.Arrow;
                         oHWRSwitch.Tag = oHWRSwitch;
                         oHWRSwitch.Topmost = true;

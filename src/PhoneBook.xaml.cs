@@ -13,11 +13,6 @@ using System.Windows.Forms;
 
 namespace SMS_Application
 {
-    enum eSortPbHeaderClick
-    {
-        ContactName,
-        PhoneNumber,
-    }
     public partial class PhoneBook : System.Windows.Window
     {
         public const int AC_ERR_WAN_SMS_PHONEBOOK_ENTRY_EXISTS = 1016;
