@@ -295,11 +295,12 @@ namespace SMS_Application
 
         /// <summary>
         /// Sorts the cached m_smsList by device time, using the same exchange sort as
-        /// RefreshInboxList, and appends the qualifying received messages to m_arrSortList. The
-        /// list is not cleared here, so entries from earlier calls remain ahead of the new ones.
+        /// RefreshInboxList, and fills m_arrSortList with the qualifying received messages. The
+        /// list is cleared first, so entry 0 is always the oldest message of this call.
         /// </summary>
         public void GetSortedListBasedonTime()
         {
+            m_arrSortList.Clear();
             if (!this.m_oPerformCheck.PerformApplicationStartCheck())
             {
                 return;
