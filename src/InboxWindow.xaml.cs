@@ -15,7 +15,7 @@ namespace SMS_Application
     {
         private Window1 m_objMainWindow;
         private System.Collections.ArrayList arrTempSMSData = new System.Collections.ArrayList();
-        private SMSInfoCollection _ListSMSData;
+        private SMSInfoCollection _ListSMSData = new SMSInfoCollection();
         private bool mbInboxPage;
         private MessageTracker oMessageCheck = new MessageTracker();
         private uint unRegMsgID;

@@ -378,11 +378,13 @@ namespace SMS_Application
 
         /// <summary>
         /// Takes the first entry of m_arrSortList, which is the earliest time after
-        /// GetSortedListBasedonTime. It throws if that list is empty. The device call is made only
-        /// when the message is marked as held on the SIM, and the inbox is then re-read.
+        /// GetSortedListBasedonTime. Nothing is done when that list is empty. The device call is
+        /// made only when the message is marked as held on the SIM, and the inbox is then re-read.
         /// </summary>
         private void DeleteOldestSMSfromDevice()
         {
+            if (m_arrSortList.Count == 0)
+                return;
             SMSInfo objTemp = new SMSInfo((AcSmsCOMLib.SMS)m_arrSortList[0]);
             AcSmsCOMLib.SMS sms = new SMS();
             AcSmsCOMLib.SMS ObjTempSms = GetSMSDetails(objTemp.Index, true);

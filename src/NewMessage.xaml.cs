@@ -205,6 +205,7 @@ namespace SMS_Application
             string year;
             string timezone;
 
+            current = DateTime.Now;
             hour = current.Hour.ToString();
             if (hour.Length == 1)
             {
@@ -365,7 +366,7 @@ namespace SMS_Application
                     m_ObjComSMS = objSms;
                     if (bValidNumber)
                     {
-                        if ((WriteMsg.Text.Length <= m_maxCharLength) && (ContactComboList.Text.Length < m_phNumCount))
+                        if ((WriteMsg.Text.Length <= m_maxCharLength) && (objSms.m_szNumber.Length < m_phNumCount))
                         {
                             if (null != m_objMainWindow.m_oSms)
                             {
@@ -567,7 +568,7 @@ namespace SMS_Application
 
         private void WriteMsg_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if ((e.Key == System.Windows.Input.Key.V) || (e.Key == System.Windows.Input.Key.X) || (e.Key == System.Windows.Input.Key.C))
+            if (e.Key == System.Windows.Input.Key.V)
             {
                 if (Keyboard.IsKeyDown(Key.LeftCtrl))
                 {

@@ -119,11 +119,19 @@ namespace SMS_Application
 
         public bool IsAcSvcRunning()
         {
-            // Only the service status is read; the controller is disposed on both branches before
-            // returning.
+            // Only the service status is read; a service that is not installed counts as not
+            // running. The controller is disposed on both branches before returning.
             ServiceController serviceCtrl = new ServiceController();
             serviceCtrl.ServiceName = "AcSvc";
-            if(serviceCtrl.Status == ServiceControllerStatus.Running)
+            bool bRunning = false;
+            try
+            {
+                bRunning = serviceCtrl.Status == ServiceControllerStatus.Running;
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            if(bRunning)
             {
                 serviceCtrl.Dispose();
                 return true;
@@ -464,7 +472,7 @@ namespace SMS_Application
                             int iIsCDMASupported = 0;
                             // In CDMA mode SMS counts only when the registry flag is exactly 1 and
                             // the adapter reports a non-zero MIN value.
-                            iIsCDMASupported = (int)Registry.GetValue(SMSConstents.AC_BASE_REG_KEY, "CDMASmsEnabled", 0);
+                            iIsCDMASupported = (int)(Registry.GetValue(SMSConstents.AC_BASE_REG_KEY, "CDMASmsEnabled", 0) ?? 0);
                             if (iIsCDMASupported == 1)
                             {
                                 double dMIN = 0;
@@ -554,14 +562,14 @@ namespace SMS_Application
             bIs64Bit = m_oSms.Is64BitWindows();
             if (bIs64Bit == false)
             {
-                iEnableSMS = (int)Registry.GetValue(SMSConstents.AC_BASE_REG_KEY, "EnableSMS", 0);
+                iEnableSMS = (int)(Registry.GetValue(SMSConstents.AC_BASE_REG_KEY, "EnableSMS", 0) ?? 0);
             }
             else
             {
-                iEnableSMS = (int)Registry.GetValue(SMSConstents.AC_BASE_REG_KEY_OS64BIT, "EnableSMS", 0);
+                iEnableSMS = (int)(Registry.GetValue(SMSConstents.AC_BASE_REG_KEY_OS64BIT, "EnableSMS", 0) ?? 0);
             }
-            // Any positive value enables the feature; zero, a negative value or a missing value
-            // disables it.
+            // Any positive value enables the feature; zero, a negative value or a missing value or
+            // key disables it.
             if (iEnableSMS > 0)
             {
                 return true;

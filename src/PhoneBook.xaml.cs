@@ -109,9 +109,8 @@ namespace SMS_Application
         }
         /// <summary>
         /// Puts the pair in the order the current sort direction wants, given iRes as the CompareTo
-        /// result of phBook1 against phBook2. Ascending swaps on any positive result, but
-        /// descending swaps only when iRes is exactly -1, so a negative result other than -1 leaves
-        /// the pair unswapped.
+        /// result of phBook1, the later element, against phBook2. Ascending swaps on a negative
+        /// result and descending on a positive one.
         /// </summary>
         public void SwapPhoneBookData(ref AcSmsCOMLib.AC_PHONEBOOK phBook1, ref AcSmsCOMLib.AC_PHONEBOOK phBook2, Int32 iRes)
         {
@@ -120,7 +119,7 @@ namespace SMS_Application
             AC_PHONEBOOK phbookData = new AC_PHONEBOOK();
             if (m_bPbSortAscending == false)
             {
-                if (iRes == -1)
+                if (iRes > 0)
                 {
                     phbookData = phBook2;
                     phBook2 = phBook1;
@@ -129,7 +128,7 @@ namespace SMS_Application
             }
             if (m_bPbSortAscending == true)
             {
-                if (iRes > 0)
+                if (iRes < 0)
                 {
                     phbookData = phBook1;
                     phBook1 = phBook2;
