@@ -587,38 +587,37 @@ namespace SMS_Application
         /// </summary>
         public string GetDatetimeInMMDDYYYYFormat(string szCurrentDateTime)
         {
-            String szMin = "";
+            String szHour = "";
             String szDay = "";
-            String szSec = "";
+            String szMin = "";
             String szMonth = " ";
             String szYear = "";
-            String szMilSec = "";
+            String szSec = "";
             String szDate = "";
-            String szSecondTime = "";
+            String szTime = "";
 
             DateTime objDateTime = new DateTime();
 
             DateTime.TryParseExact(szCurrentDateTime, "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out objDateTime);
 
-            // Despite the variable names, this block takes the hour, the next takes the minute and
-            // the one after takes the second; each is zero-padded to two digits.
-            int minute = objDateTime.Hour;
+            // Each part is zero-padded to two digits.
+            int hour = objDateTime.Hour;
+            szHour = hour.ToString();
+            if (szHour.Length == 1)
+            {
+                szHour = "0" + szHour;
+            }
+            int minute = objDateTime.Minute;
             szMin = minute.ToString();
             if (szMin.Length == 1)
             {
                 szMin = "0" + szMin;
             }
-            int second = objDateTime.Minute;
+            int second = objDateTime.Second;
             szSec = second.ToString();
             if (szSec.Length == 1)
             {
                 szSec = "0" + szSec;
-            }
-            int milSec = objDateTime.Second;
-            szMilSec = milSec.ToString();
-            if (szMilSec.Length == 1)
-            {
-                szMilSec = "0" + szMilSec;
             }
             int day = objDateTime.Day;
             szDay = day.ToString();
@@ -626,9 +625,8 @@ namespace SMS_Application
             {
                 szDay = "0" + szDay;
             }
-            // This holds the month, not a weekday; it goes first in the output date.
-            int weekday = objDateTime.Month;
-            szMonth = weekday.ToString();
+            int month = objDateTime.Month;
+            szMonth = month.ToString();
             if (szMonth.Length == 1)
             {
                 szMonth = "0" + szMonth;
@@ -637,9 +635,9 @@ namespace SMS_Application
             int year = objDateTime.Year;
             szYear = year.ToString();
 
-            szSecondTime = szMin + ":" + szSec + ":" + szMilSec;
+            szTime = szHour + ":" + szMin + ":" + szSec;
             szDate = szMonth + "/" + szDay + "/" + szYear;
-            szCurrentDateTime = szDate + " " + szSecondTime;
+            szCurrentDateTime = szDate + " " + szTime;
 
             return szCurrentDateTime;
         }
