@@ -109,15 +109,15 @@ namespace SMS_Application
             this.CommandBindings.Add(new CommandBinding(DeleteCommand,
                                                        new System.Windows.Input.ExecutedRoutedEventHandler(DeleteBtn)));
 
-            Array szMessages = null;
-            m_oSms.GetWANAdapterList(out szMessages);
+            Array WanAdapterList = null;
+            m_oSms.GetWANAdapterList(out WanAdapterList);
             // oAdptType is never filled, so this starts from its default. The loop then leaves the
             // PnP ID of the last adapter listed.
             this.m_szPnpId = oAdptType.szPnpID;
-            if (szMessages != null)
+            if (WanAdapterList != null)
             {
                 System.Collections.ArrayList list = new System.Collections.ArrayList();
-                foreach (ADAPTER_INFO obj in szMessages)
+                foreach (ADAPTER_INFO obj in WanAdapterList)
                 {
                     list.Add(obj);
                     this.m_szPnpId = obj.szPnpID;

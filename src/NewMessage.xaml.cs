@@ -203,7 +203,7 @@ namespace SMS_Application
             string day;
             string month;
             string year;
-            string timezone;
+            string time;
 
             current = DateTime.Now;
             hour = current.Hour.ToString();
@@ -237,8 +237,8 @@ namespace SMS_Application
 
             year = current.Year.ToString();
 
-            timezone = hour + ':' + minute + ':' + seconds;
-            date = day + '/' + month + '/' + year + " " + timezone;
+            time = hour + ':' + minute + ':' + seconds;
+            date = day + '/' + month + '/' + year + " " + time;
 
             if ((ContactComboList.SelectedItem != null) || (ContactComboList.Text.Length > 0))
             {

@@ -52,7 +52,7 @@ namespace SMS_Application
             }
 
             #region Hardware
-            if (IsHardwareAndSoftwareRadioSwtichDisabled() == false)
+            if (IsHardwareAndSoftwareRadioSwitchEnabled() == false)
                 return false;
 
             if (CheckAdapterReady() == false)
@@ -183,7 +183,7 @@ namespace SMS_Application
         /// </summary>
         /// <returns>True if the switch is ON, False otherwise</returns>
 
-        public bool IsHardwareAndSoftwareRadioSwtichDisabled()
+        public bool IsHardwareAndSoftwareRadioSwitchEnabled()
         {
             // A value of 1 means a software master radio exists; only then is the software radio
             // state read, otherwise the BIOS and hardware switch cause is checked.

@@ -52,9 +52,9 @@ namespace SMS_Application
 
 
         /// <summary>
-        /// A false bMsgType disables Reply, for messages that have no sender to answer.
+        /// A false bIsReceivedSms disables Reply, for messages that have no sender to answer.
         /// </summary>
-        public ViewMessage(Window1 objMainWindow, SMSInfo smsInfo, Boolean bMsgType)
+        public ViewMessage(Window1 objMainWindow, SMSInfo smsInfo, Boolean bIsReceivedSms)
         {
             m_objMainWindow = objMainWindow;
             InitializeComponent();
@@ -68,7 +68,7 @@ namespace SMS_Application
             tbHeaderName.Text = smsInfo.SenderName;
             tbHeaderName.ToolTip = tbHeaderName.Text;
             
-            if (false == bMsgType)
+            if (false == bIsReceivedSms)
             {
                 btnReply.IsEnabled = false;
             }
