@@ -31,9 +31,6 @@ namespace SMS_Application
         public int m_maxContactNameLength = 52;
         public Boolean m_bIsEditMode;
         private AcSmsCOMLib.AC_PHONEBOOK m_sOldPhbk = new AcSmsCOMLib.AC_PHONEBOOK();
-        /// <summary>
-        /// The checks below compare with 1016 directly and do not use this constant.
-        /// </summary>
         public const int AC_ERR_WAN_SMS_PHONEBOOK_ENTRY_EXISTS = 1016;
         public NewContact(Window1 objMainWindow)
         {
@@ -218,7 +215,7 @@ namespace SMS_Application
                     // Only one of the two statuses is assigned; the other stays 0, so checking
                     // both covers add and edit mode. On a duplicate the dialog stays open for
                     // correction, and any other status closes it.
-                    if (1016 == status || 1016 == status1)
+                    if (AC_ERR_WAN_SMS_PHONEBOOK_ENTRY_EXISTS == status || AC_ERR_WAN_SMS_PHONEBOOK_ENTRY_EXISTS == status1)
                     {
 
                         MessageBox.Show(SMSApplicationResource.DUPLICATE_ENTRY, SMSApplicationResource.ACCESS_CONNECTIONS_CAPTION, MessageBoxButton.OK, MessageBoxImage.Exclamation);

@@ -286,7 +286,7 @@ namespace SMS_Application
         {
             // Reads the default value of the key. A null result gives an empty string, which the
             // caller treats as not installed.
-            object value = Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Evritra\\TPHOTKEY", "", "");
+            object value = Registry.GetValue(SMSConstents.HOTKEY_REGPATH, "", "");
             if (value != null)
             {
                 // Example: a stored folder C:\Tools gives C:\Tools\TpFnF5.exe.
