@@ -958,10 +958,8 @@ namespace SMS_Application
         {
             if (0 < ListView_Inbox.SelectedItems.Count)
             {
-                // MessageBoxResult is cast to the Windows Forms DialogResult. The numeric value of
-                // No is the same in both enums, so the comparison below holds.
-                System.Windows.Forms.DialogResult result = (System.Windows.Forms.DialogResult)System.Windows.MessageBox.Show(SMSApplicationResource.CONFIRM_DELETE, SMSApplicationResource.ACCESS_CONNECTIONS_CAPTION, MessageBoxButton.YesNo, MessageBoxImage.Question);
-                if (result == System.Windows.Forms.DialogResult.No)
+                MessageBoxResult result = System.Windows.MessageBox.Show(SMSApplicationResource.CONFIRM_DELETE, SMSApplicationResource.ACCESS_CONNECTIONS_CAPTION, MessageBoxButton.YesNo, MessageBoxImage.Question);
+                if (result == MessageBoxResult.No)
                     return;
 
                 int nItemsSelected = ListView_Inbox.SelectedItems.Count;

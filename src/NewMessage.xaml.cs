@@ -113,7 +113,7 @@ namespace SMS_Application
                             textBoxContntsSenior = x.m_szName;
                             textBoxContntsJunior = y.m_szName;
                             result = textBoxContntsSenior.CompareTo(textBoxContntsJunior);
-                            if (result == ((int)1))
+                            if (result == 1)
                             {
                                 AC_PHONEBOOK temp = y;
                                 y = x;

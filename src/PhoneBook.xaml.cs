@@ -263,12 +263,10 @@ namespace SMS_Application
         {
             if (ListView_PhoneBook.SelectedItems.Count > 0)
             {
-                // The MessageBoxResult value is cast to the Windows Forms DialogResult enum; the
-                // comparison below relies on both enums using the same numeric value for No.
-                DialogResult dlgRes = (DialogResult)System.Windows.MessageBox.Show(SMSApplicationResource.CONFIRM_DELETE,
+                MessageBoxResult dlgRes = System.Windows.MessageBox.Show(SMSApplicationResource.CONFIRM_DELETE,
                                                       SMSApplicationResource.ACCESS_CONNECTIONS_CAPTION,
                                                       MessageBoxButton.YesNo, MessageBoxImage.Question);
-                if (dlgRes == System.Windows.Forms.DialogResult.No)
+                if (dlgRes == MessageBoxResult.No)
                     return;
                 // Entries are deleted by phone number, so any other entries that share a number
                 // are affected too.
