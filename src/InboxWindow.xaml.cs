@@ -42,8 +42,7 @@ namespace SMS_Application
         {
             if( ListView_Inbox.SelectedItems.Count > 0 )
             {
-                SMSInfo binding = new SMSInfo();
-                binding = (SMSInfo)ListView_Inbox.SelectedItem;
+                SMSInfo binding = (SMSInfo)ListView_Inbox.SelectedItem;
                 NewMessage objNewMessage = new NewMessage(m_objMainWindow,binding.SenderName);
                 objNewMessage.Owner = this;
                 // The chosen sender is written into the recipient box, so replies and forwards are

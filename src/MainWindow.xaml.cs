@@ -102,7 +102,6 @@ namespace SMS_Application
             }
             this.m_szServiceCentreNum = "";
             this.InitializeComponent();
-            ToolTip toolTip = new ToolTip();
 
             this.CommandBindings.Add(new CommandBinding(EnterCommand,
                                                   new System.Windows.Input.ExecutedRoutedEventHandler(ViewMessage_Inbox)));
@@ -116,10 +115,8 @@ namespace SMS_Application
             this.m_szPnpId = oAdptType.szPnpID;
             if (WanAdapterList != null)
             {
-                System.Collections.ArrayList list = new System.Collections.ArrayList();
                 foreach (ADAPTER_INFO obj in WanAdapterList)
                 {
-                    list.Add(obj);
                     this.m_szPnpId = obj.szPnpID;
                 }
             }
@@ -318,7 +315,6 @@ namespace SMS_Application
                 foreach (AcSmsCOMLib.SMS obj in m_smsList)
                 {
                     AcSmsCOMLib.SMS sms = obj;
-                    SMSInfo objSMS = new SMSInfo(sms);
                     sms_array.SetValue(sms, static_index);
                     static_index++;
                 }
@@ -361,7 +357,6 @@ namespace SMS_Application
                     {
                         sms.m_szTimeZone = GetDatetimeInMMDDYYYYFormat(sms.m_szTimeZone);
                         SMSInfo objSms = new SMSInfo(sms);
-                        SMSInfo objSMSInfo = new SMSInfo();
                         if (m_bIsReceivedSms)
                         {
                             if (sms.m_eSMSStatus == SMS_STATUS.SMS_STATUS_STORED_UNSENT ||
@@ -454,7 +449,6 @@ namespace SMS_Application
                     {
                         m_oSms.GetNameFromContactNumber(sms.m_szNumber, out sms.m_szName);
                     }
-                    SMSInfo objSMS = new SMSInfo(sms);
                     sms_array.SetValue(sms, static_index);
                     static_index++;
                 }
@@ -517,7 +511,6 @@ namespace SMS_Application
                         // This overwrites the stored stamp with the MM/dd form shown on screen.
                         sms.m_szTimeZone = GetDatetimeInMMDDYYYYFormat(sms.m_szTimeZone);
                         SMSInfo objSms = new SMSInfo(sms);
-                        SMSInfo objSMSInfo = new SMSInfo();
                         if (m_bIsReceivedSms)
                         {
                             if (sms.m_eSMSStatus == SMS_STATUS.SMS_STATUS_STORED_UNSENT ||
@@ -675,7 +668,6 @@ namespace SMS_Application
                     AcSmsCOMLib.SMS sms = obj;
                     m_oSms.GetNameFromContactNumber(sms.m_szNumber, out sms.m_szName);
 
-                    SMSInfo objSMS = new SMSInfo(sms);
                     TmpArray.SetValue(sms, static_index);
                     static_index++;
                 }
@@ -722,7 +714,6 @@ namespace SMS_Application
                     AcSmsCOMLib.SMS sms = (AcSmsCOMLib.SMS)TmpArray.GetValue(i);
                     sms.m_szTimeZone = GetDatetimeInMMDDYYYYFormat(sms.m_szTimeZone);
                     SMSInfo objSms = new SMSInfo(sms);
-                    SMSInfo objSMSInfo = new SMSInfo();
                     _ListSMSData.AddSMSDetails(objSms);
                 }
 
@@ -794,8 +785,7 @@ namespace SMS_Application
             }
             if (ListView_Inbox.SelectedItems.Count == 1)
             {
-                SMSInfo smsInfo = new SMSInfo();
-                smsInfo = (SMSInfo)ListView_Inbox.SelectedItem;
+                SMSInfo smsInfo = (SMSInfo)ListView_Inbox.SelectedItem;
                 ViewMessage objViewMessage = new ViewMessage(this, smsInfo, m_bIsReceivedSms);
                 objViewMessage.Owner = this;
                 objViewMessage.ShowDialog();
@@ -895,8 +885,7 @@ namespace SMS_Application
         /// </summary>
         private void ReplyBtn(object sender, System.Windows.RoutedEventArgs e)
         {
-            SMSInfo smsInfo = new SMSInfo();
-            smsInfo = (SMSInfo)ListView_Inbox.SelectedItem;
+            SMSInfo smsInfo = (SMSInfo)ListView_Inbox.SelectedItem;
             string message = "";
             if (ListView_Inbox.SelectedItem != null)
             {
@@ -925,8 +914,7 @@ namespace SMS_Application
         /// </summary>
         private void ForwardBtn(object sender, System.Windows.RoutedEventArgs e)
         {
-            SMSInfo smsInfo = new SMSInfo();
-            smsInfo = (SMSInfo)ListView_Inbox.SelectedItem;
+            SMSInfo smsInfo = (SMSInfo)ListView_Inbox.SelectedItem;
             if (ListView_Inbox.SelectedItem != null)
             {
                 NewMessage NewMesg = new NewMessage(this);

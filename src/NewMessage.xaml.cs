@@ -95,7 +95,6 @@ namespace SMS_Application
                 {
                     foreach (AC_PHONEBOOK phonebook in m_pPhoneBookArray)
                     {
-                        new CPhoneBookBinding(phonebook);
                         ContactArr.SetValue(phonebook, i);
 
                         i = i + 1;
@@ -107,12 +106,7 @@ namespace SMS_Application
                         {
                             AC_PHONEBOOK x = (AC_PHONEBOOK)ContactArr.GetValue(k);
                             AC_PHONEBOOK y = (AC_PHONEBOOK)ContactArr.GetValue(k + 1);
-                            String textBoxContntsSenior = "";
-                            String textBoxContntsJunior = "";
-                            int result = 0;
-                            textBoxContntsSenior = x.m_szName;
-                            textBoxContntsJunior = y.m_szName;
-                            result = textBoxContntsSenior.CompareTo(textBoxContntsJunior);
+                            int result = x.m_szName.CompareTo(y.m_szName);
                             if (result == 1)
                             {
                                 AC_PHONEBOOK temp = y;

@@ -161,11 +161,8 @@ namespace SMS_Application
             if (WanAdapterList != null) // Wan Adapter Found
             {
                 m_bIsWanCardFound = true;
-                ArrayList AdapterList = new ArrayList();
                 foreach (ADAPTER_INFO adptInfo in WanAdapterList)
                 {
-
-                    AdapterList.Add(adptInfo);
                     // With several adapters each overwrites the previous one, so the last adapter
                     // in the list is the one every later check uses.
                     m_szPnpId = adptInfo.szPnpID;

@@ -158,10 +158,9 @@ namespace SMS_Application
                     btnDelete.IsEnabled = true;
                     btnEdit.IsEnabled = true;
                     // This pass writes each entry back to its own slot, so the array ends up
-                    // unchanged; the binding built here is discarded.
+                    // unchanged.
                     foreach (AcSmsCOMLib.AC_PHONEBOOK phBook in arrPhBook)
                     {
-                        CPhoneBookBinding binding = new CPhoneBookBinding(phBook);
                         colPhBok.SetValue(phBook, x);
                         x++;
                     }
@@ -241,8 +240,7 @@ namespace SMS_Application
             // message.
             if (ListView_PhoneBook.SelectedItems.Count == 1)
             {
-                CPhoneBookBinding binding = new CPhoneBookBinding();
-                binding = (CPhoneBookBinding)ListView_PhoneBook.SelectedItem;
+                CPhoneBookBinding binding = (CPhoneBookBinding)ListView_PhoneBook.SelectedItem;
                 NewContact objNewContact = new NewContact(m_objMainWindow, binding);
                 objNewContact.tbContactName.Text = binding.ContactName;
                 objNewContact.tbPhoneNumber.Text = binding.PhoneNumber;

@@ -63,8 +63,6 @@ namespace SMS_Application
             // m_szMessage keeps the original text so a reply can quote it, even if the box content
             // changes.
             tbViewMessage.Text = m_szMessage = smsInfo.Message;
-            // szSenderNumber is not read again; the header shows SenderName directly.
-            string szSenderNumber = smsInfo.SenderName;
             tbHeaderName.Text = smsInfo.SenderName;
             tbHeaderName.ToolTip = tbHeaderName.Text;
             
