@@ -1290,23 +1290,19 @@ namespace SMS_Application
             // re-reads the inbox, and rebuilds the Sent view if that tab is showing.
             if (unRegMsgID == (uint)msg)
             {
-                if (unRegMsgID == (uint)msg)
+                if (_ListSMSData != null)
                 {
-
-                    if (_ListSMSData != null)
-                    {
-                        _ListSMSData.Clear();
-                    }
-                    if (this.m_oPerformCheck.IsSIMOrDeviceSMSMemoryFull())
-                    {
-                        GetSortedListBasedonTime();
-                        DeleteOldestSMSfromDevice();
-                    }
-                    RefreshInboxList(true, true);
-                    if (!m_bIsReceivedSms)
-                    {
-                        RefreshSentList();
-                    }
+                    _ListSMSData.Clear();
+                }
+                if (this.m_oPerformCheck.IsSIMOrDeviceSMSMemoryFull())
+                {
+                    GetSortedListBasedonTime();
+                    DeleteOldestSMSfromDevice();
+                }
+                RefreshInboxList(true, true);
+                if (!m_bIsReceivedSms)
+                {
+                    RefreshSentList();
                 }
             }
             else if (unProcessCmdLineMsgID == (uint)msg)
