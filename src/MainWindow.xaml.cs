@@ -273,7 +273,7 @@ namespace SMS_Application
         /// </summary>
         public void SwapSMSData(ref AcSmsCOMLib.SMS smsData1, ref AcSmsCOMLib.SMS smsData2, int iRes)
         {
-            AcSmsCOMLib.SMS sms_temp = new SMS();;
+            AcSmsCOMLib.SMS sms_temp = new SMS();
             // This tests for exactly -1, so a comparer that returns some other negative number
             // does not trigger the ascending swap.
             if ((this.m_bSortAscending && (iRes == -1)))
@@ -1043,11 +1043,11 @@ namespace SMS_Application
             {
                 if (m_oSms.Is64BitWindows())
                 {
-                    szCmdLineArgs = (String[])Registry.GetValue(SMSConstents.AC_BASE_REG_KEY_OS64BIT, ("SMSCMDLINE"), ("")); ;
+                    szCmdLineArgs = (String[])Registry.GetValue(SMSConstents.AC_BASE_REG_KEY_OS64BIT, "SMSCMDLINE", "");
                 }
                 else
                 {
-                    szCmdLineArgs = (String[])Registry.GetValue(SMSConstents.AC_BASE_REG_KEY, ("SMSCMDLINE"), ("")); ;
+                    szCmdLineArgs = (String[])Registry.GetValue(SMSConstents.AC_BASE_REG_KEY, "SMSCMDLINE", "");
                 }
             }
             else
