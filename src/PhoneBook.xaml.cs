@@ -8,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.ComponentModel;
 using AcSmsCOMLib;
 using SMS_Application.Resource;
-using System.Windows.Forms;
 
 
 namespace SMS_Application
