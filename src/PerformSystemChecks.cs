@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.ServiceProcess;
-using System.Collections;
 using System.IO;
 using System.Diagnostics;
 using AcSmsCOMLib;
